@@ -1,11 +1,11 @@
-// The IDE host's part: prints each file's unit, with the profiler marking the parsing.
+// The IDE host's part, with the profiler marking the parsing.
 using ICSharpCode.SharpDevelop.Dom;
 using LorriRia.AnubisParser;
 using static QuaroBex.dnMemoryValidator;
 
 startDataCollection();
-setWatermark("parsing");
-makeSnapshot("before parsing");
+setWatermark("parse");
+makeSnapshot("before parse");
 foreach (string file in args)
 	foreach (IClass module in new ParserEngine(File.OpenText(file), file, new DefaultProjectContent()).DoParse().Classes)
 	{
@@ -15,6 +15,6 @@ foreach (string file in args)
 				? "method " + member.Name + "(" + string.Join(", ", method.Parameters.Select(p => p.ReturnType.Name + " " + p.Name)) + ")"
 				: "field " + member.Name, member.ReturnType.Name, member.Modifiers, member.Region.BeginLine, member.Region.EndLine);
 	}
-makeSnapshot("after parsing");
-makeSnapshotComparison("before → after parsing");
+makeSnapshot("after parse");
+makeSnapshotComparison("before → after parse");
 stopDataCollection();

@@ -3,8 +3,5 @@ namespace ICSharpCode.Core;
 
 public static class LoggingService
 {
-	public static void Error(object message)
-	{
-		Console.Error.WriteLine(message);
-	}
+	public static void Error(object message) => Console.Error.WriteLine(message);
 }

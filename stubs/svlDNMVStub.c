@@ -16,7 +16,7 @@ static void record(const char *request, char *name)
     fclose(log);
 }
 
-void startDataCollection(void) { record("startDataCollection", 0); }
-void stopDataCollection(void) { record("stopDataCollection", 0); }
+void startDataCollection() { record("startDataCollection", 0); }
+void stopDataCollection() { record("stopDataCollection", 0); }
 #define NAMED(entry) void entry(char *name) { record(#entry, name); }
 NAMED(makeSnapshot) NAMED(setWatermark) NAMED(makeSnapshotComparison)

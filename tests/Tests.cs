@@ -16,8 +16,8 @@ public class Tests
 		AppDomain.CurrentDomain.ExecuteAssembly("example.exe", ["../../../../example/demo.anubis", "bad.anubis"]);
 		Assert.Equal("module demo\n  method fact(Int32 n) : Int32, None, lines 3 to 8\n  field names : List(String), Public, lines 10 to 10\n"
 			+ "Parsing error for file bad.anubis\nmodule bad\n  field a : T, None, lines 1 to 1\n", this._output.ToString());
-		Assert.EndsWith("startDataCollection\nsetWatermark parsing\nmakeSnapshot before parsing\nmakeSnapshot after parsing\n"
-			+ "makeSnapshotComparison before → after parsing\nstopDataCollection\n", File.ReadAllText("svlDNMVStub.log"));
+		Assert.EndsWith("startDataCollection\nsetWatermark parse\nmakeSnapshot before parse\nmakeSnapshot after parse\n"
+			+ "makeSnapshotComparison before → after parse\nstopDataCollection\n", File.ReadAllText("svlDNMVStub.log"));
 	}
 
 	[Fact]
@@ -33,6 +33,6 @@ public class Tests
 	{
 		string folder = Directory.CreateDirectory("nostub").FullName;
 		File.Copy("QuaroBex.dll", folder + "/QuaroBex.dll", true);
-		Assert.Throws<DllNotFoundException>(() => AppDomain.CreateDomain(folder, null, new() { ApplicationBase = folder }).DoCallBack(dnMemoryValidator.startDataCollection));
+		Assert.Throws<DllNotFoundException>(() => AppDomain.CreateDomain(folder, null, folder, null, false).DoCallBack(dnMemoryValidator.startDataCollection));
 	}
 }

@@ -72,7 +72,8 @@ unsafe static class NativeModule
 				int next = reader.Peek();
 				if (c == '"')
 					while ((c = Read()) >= 0 && c != '"')
-						;
+						if (c == '\\')
+							Read();
 				lexer->depth += "([{".Contains((char)c) ? 1 : ")]}".Contains((char)c) ? -1 : 0;
 				if (c == '.' && lexer->depth == 0 && (next < 0 || char.IsWhiteSpace((char)next)))
 				{
@@ -152,7 +153,7 @@ unsafe static class NativeModule
 				AbstractMember member = method.Parameters.Count > 0 ? method : new DefaultField();
 				member.Name = name;
 				member.ReturnType = engine.GetReturnType(type, &location);
-				member.Modifiers = isPublic ? ModifierEnum.Public : ModifierEnum.None;
+				member.Modifiers = isPublic ? ModifierEnum.Public : default;
 				member.Region = new(start.first_line, start.first_column, lexer->loc.last_line, lexer->loc.last_column);
 				if (member == method)
 					engine.OuterClass.Methods.Add(method);
