@@ -1,4 +1,4 @@
-// The IDE host's part, with the profiler marking the parsing.
+// The IDE host's part.
 using ICSharpCode.SharpDevelop.Dom;
 using LorriRia.AnubisParser;
 using static QuaroBex.dnMemoryValidator;
@@ -11,7 +11,7 @@ foreach (string file in args)
 	{
 		Console.WriteLine("module " + module.FullyQualifiedName);
 		foreach (AbstractMember member in module.Methods.Concat<AbstractMember>(module.Fields))
-			Console.WriteLine("  {0} : {1}, {2}, lines {3} to {4}", member is DefaultMethod method
+			Console.WriteLine("  {0} : {1}, {2}, lines {3}-{4}", member is DefaultMethod method
 				? "method " + member.Name + "(" + string.Join(", ", method.Parameters.Select(p => p.ReturnType.Name + " " + p.Name)) + ")"
 				: "field " + member.Name, member.ReturnType.Name, member.Modifiers, member.Region.BeginLine, member.Region.EndLine);
 	}

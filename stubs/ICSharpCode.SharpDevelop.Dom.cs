@@ -3,7 +3,6 @@ namespace ICSharpCode.SharpDevelop.Dom;
 
 public enum ClassType { Module }
 
-[Flags]
 public enum ModifierEnum { None, Public, Sealed }
 
 public interface IProjectContent { }

@@ -14,8 +14,8 @@ public class Tests
 		Console.SetOut(this._output);
 		Console.SetError(this._output);
 		AppDomain.CurrentDomain.ExecuteAssembly("example.exe", ["../../../../example/demo.anubis", "bad.anubis"]);
-		Assert.Equal("module demo\n  method fact(Int32 n) : Int32, None, lines 3 to 8\n  field names : List(String), Public, lines 10 to 10\n"
-			+ "Parsing error for file bad.anubis\nmodule bad\n  field a : T, None, lines 1 to 1\n", this._output.ToString());
+		Assert.Equal("module demo\n  method fact(Int32 n) : Int32, None, lines 3-8\n  field names : List(String), Public, lines 10-10\n"
+			+ "Parsing error for file bad.anubis\nmodule bad\n  field a : T, None, lines 1-1\n", this._output.ToString());
 		Assert.EndsWith("startDataCollection\nsetWatermark parse\nmakeSnapshot before parse\nmakeSnapshot after parse\n"
 			+ "makeSnapshotComparison before → after parse\nstopDataCollection\n", File.ReadAllText("svlDNMVStub.log"));
 	}

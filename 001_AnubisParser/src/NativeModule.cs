@@ -100,8 +100,9 @@ unsafe static class NativeModule
 		if (lexer == null)
 			return 2;
 		int token = 0;
+		symbol_t name;
 		int Next() => token = yylex(lexer);
-		// TYPE, or with a method NAME ( TYPE NAME , ... ): its text, or null
+		// TYPE, or with a method NAME(TYPE NAME, ...): its text, or null
 		string ParseType(DefaultMethod method)
 		{
 			string text = token == WORD ? Word(&lexer->value) : null;
@@ -133,7 +134,7 @@ unsafe static class NativeModule
 			bool isPublic = Word(&lexer->value) == "public";
 			if (isPublic)
 				Next();
-			string type = null, name = null;
+			string type = null;
 			DefaultMethod method = new();
 			if (token == WORD && Word(&lexer->value) == "define")
 			{
@@ -141,7 +142,7 @@ unsafe static class NativeModule
 				location = lexer->loc;
 				if ((type = ParseType(null)) == null || token != WORD)
 					goto error;
-				name = Word(&lexer->value);
+				symbol_t.CopyHandle(&name, &lexer->value);
 				if (ParseType(method) == null || token != '=')
 					goto error;
 			}
@@ -151,10 +152,11 @@ unsafe static class NativeModule
 			if (type != null)
 			{
 				AbstractMember member = method.Parameters.Count > 0 ? method : new DefaultField();
-				member.Name = name;
+				member.Name = Word(&name);
 				member.ReturnType = engine.GetReturnType(type, &location);
 				member.Modifiers = isPublic ? ModifierEnum.Public : default;
 				member.Region = new(start.first_line, start.first_column, lexer->loc.last_line, lexer->loc.last_column);
+				symbol_t.ReleaseHandle(&name);
 				if (member == method)
 					engine.OuterClass.Methods.Add(method);
 				else
@@ -163,6 +165,7 @@ unsafe static class NativeModule
 		}
 		return 0;
 	error:
+		Free(&name);
 		Free(&lexer->value);
 		return 1;
 	}
