@@ -5,7 +5,7 @@ using static QuaroBex.dnMemoryValidator;
 
 startDataCollection();
 setWatermark("parse");
-makeSnapshot("before parse");
+makeSnapshot("before");
 foreach (string file in args)
 	foreach (IClass module in new ParserEngine(File.OpenText(file), file, new DefaultProjectContent()).DoParse().Classes)
 	{
@@ -15,6 +15,6 @@ foreach (string file in args)
 				? $"method {member.Name}({string.Join(", ", method.Parameters.Select(p => p.ReturnType.Name + " " + p.Name))})"
 				: "field " + member.Name, member.ReturnType.Name, member.Modifiers, member.Region.BeginLine, member.Region.EndLine);
 	}
-makeSnapshot("after parse");
-makeSnapshotComparison("before → after parse");
+makeSnapshot("after");
+makeSnapshotComparison("before → after");
 stopDataCollection();

@@ -1,4 +1,4 @@
-/* Stand-in for the profiler's stub DLL: it logs each request to svlDNMVStub.log. */
+/* Stand-in for the profiler's stub DLL, logging each request. */
 #include <stdio.h>
 #include <iconv.h>
 

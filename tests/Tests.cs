@@ -1,4 +1,3 @@
-using System.Runtime.Serialization;
 using LorriRia.AnubisParser;
 using QuaroBex;
 using Xunit;
@@ -10,21 +9,21 @@ public class Tests
 	[Fact]
 	public void ParsesEachFileWhileTheProfilerMarksIt()
 	{
-		File.WriteAllText("bad.anubis", "define T a = 1.\ndefine T = 2.");
+		File.WriteAllText("bad.anubis", "define T a = /*\n.\n*/ 1.\ndefine T = 2.");
 		Console.SetOut(this._output);
 		Console.SetError(this._output);
 		AppDomain.CurrentDomain.ExecuteAssembly("example.exe", ["../../../../example/demo.anubis", "bad.anubis"]);
 		Assert.Equal("module demo\n  method fact(Int32 n) : Int32, None, lines 3-8\n  field names : List(String), Public, lines 10-10\n"
-			+ "Parsing error for file bad.anubis\nmodule bad\n  field a : T, None, lines 1-1\n", this._output.ToString());
-		Assert.EndsWith("startDataCollection\nsetWatermark parse\nmakeSnapshot before parse\nmakeSnapshot after parse\n"
-			+ "makeSnapshotComparison before → after parse\nstopDataCollection\n", File.ReadAllText("svlDNMVStub.log"));
+			+ "Parsing error for file bad.anubis\nmodule bad\n  field a : T, None, lines 1-3\n", this._output.ToString());
+		Assert.EndsWith("startDataCollection\nsetWatermark parse\nmakeSnapshot before\nmakeSnapshot after\n"
+			+ "makeSnapshotComparison before → after\nstopDataCollection\n", File.ReadAllText("svlDNMVStub.log"));
 	}
 
 	[Fact]
 	public void ReportsOutOfMemory()
 	{
 		Console.SetError(this._output);
-		((ParserEngine)FormatterServices.GetUninitializedObject(typeof(ParserEngine))).DoParse();
+		((ParserEngine)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(ParserEngine))).DoParse();
 		Assert.Equal("Out of memory while parsing file \n", this._output.ToString());
 	}
 

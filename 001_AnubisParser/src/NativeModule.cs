@@ -39,7 +39,7 @@ unsafe static class NativeModule
 
 	static string Word(symbol_t* symbol) => (string)((GCHandle)new IntPtr(*(int*)symbol)).Target;
 
-	/// <summary>WORD, END at a paragraph's closing dot, another character, or 0 at the end.</summary>
+	/// <summary>WORD, END at a closing dot, another character, or 0 at the end.</summary>
 	static int yylex(LexerEngine* lexer)
 	{
 		TextReader reader = (TextReader)((GCHandle)new IntPtr(lexer->reader)).Target;
@@ -53,23 +53,27 @@ unsafe static class NativeModule
 		Free(&lexer->value);
 		for (int c; ; )
 		{
-			lexer->loc.first_line = lexer->loc.last_line = lexer->line;
-			lexer->loc.first_column = lexer->loc.last_column = lexer->column;
+			lexer->loc.first_line = lexer->line;
+			lexer->loc.first_column = lexer->column;
 			string text = "";
 			while (char.IsLetterOrDigit((char)(c = reader.Peek())) || c == '_' || c == '$')
 				text += (char)Read();
-			if (text == "" && c < 0)
-				return 0;
-			if (text != "" && (lexer->inParagraph || text == "define" || text == "public"))
+			if (text != "" && (lexer->inParagraph |= text == "define" || text == "public"))
 			{
-				lexer->inParagraph = true;
 				*(int*)&lexer->value = ((IntPtr)GCHandle.Alloc(text)).ToInt32();
 				return WORD;
 			}
-			if (text == "" && lexer->inParagraph)
+			if (c < 0)
+				return 0;
+			if (lexer->inParagraph)
 			{
 				Read();
 				int next = reader.Peek();
+				if (c == '/' && next == '*')
+				{
+					for (Read(), next = 0; (c = Read()) >= 0 && (c != '/' || next != '*'); next = c) ;
+					continue;
+				}
 				if (c == '"')
 					while ((c = Read()) >= 0 && c != '"')
 						if (c == '\\')
@@ -85,7 +89,7 @@ unsafe static class NativeModule
 				else if (c != '/' || next != '/')
 					return c;
 			}
-			// commentary, a comment, or what follows a closing dot
+			// commentary, a // comment, or what follows a closing dot
 			reader.ReadLine();
 			lexer->line++;
 			lexer->column = 1;
@@ -99,7 +103,7 @@ unsafe static class NativeModule
 		LexerEngine* lexer = engine.Lexer;
 		if (lexer == null)
 			return 2;
-		int token = 0;
+		int token;
 		symbol_t name;
 		int Next() => token = yylex(lexer);
 		// TYPE, or with a method NAME(TYPE NAME, ...): its text, or null
@@ -155,7 +159,7 @@ unsafe static class NativeModule
 				member.Name = Word(&name);
 				member.ReturnType = engine.GetReturnType(type, &location);
 				member.Modifiers = isPublic ? ModifierEnum.Public : default;
-				member.Region = new(start.first_line, start.first_column, lexer->loc.last_line, lexer->loc.last_column);
+				member.Region = new(start.first_line, start.first_column, lexer->loc.first_line, lexer->loc.first_column);
 				symbol_t.ReleaseHandle(&name);
 				if (member == method)
 					engine.OuterClass.Methods.Add(method);
