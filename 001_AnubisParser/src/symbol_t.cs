@@ -10,9 +10,7 @@ internal struct symbol_t
 	/// </summary>
 	public unsafe static void CopyHandle(symbol_t* target, symbol_t* source)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)source);
-		IntPtr intPtr2 = (IntPtr)GCHandle.Alloc(((GCHandle)intPtr).Target);
-		*(int*)target = intPtr2.ToInt32();
+		*(int*)target = ((IntPtr)GCHandle.Alloc(((GCHandle)new IntPtr(*(int*)source)).Target)).ToInt32();
 	}
 
 	/// <summary>
@@ -20,8 +18,7 @@ internal struct symbol_t
 	/// </summary>
 	public unsafe static void ReleaseHandle(symbol_t* symbol)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)symbol);
-		((GCHandle)intPtr).Free();
+		((GCHandle)new IntPtr(*(int*)symbol)).Free();
 		*(int*)symbol = 0;
 	}
 
