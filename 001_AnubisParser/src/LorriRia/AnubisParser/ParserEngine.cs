@@ -20,29 +20,29 @@ namespace LorriRia.AnubisParser
 			this._filename = filename;
 			this._projectContent = projectContent;
 			// Raw native allocation for the lexer; if constructing it throws, the finally block
-			// frees this memory because flag is still false.
-			LexerEngine* lp = (LexerEngine*) NativeModule.@new(196u);
-			bool flag = false;
+			// frees this memory because constructed is still false.
+			LexerEngine* lexer = (LexerEngine*) NativeModule.@new(196u);
+			bool constructed = false;
 			try 
 			{
-				if(lp != null)
+				if(lexer != null)
 				{
-					this._lexer = NativeModule.ConstructLexer(lp, reader);
-					flag = true;
+					this._lexer = NativeModule.ConstructLexer(lexer, reader);
+					constructed = true;
 				}
 				else
 				{
 					// A failed allocation leaves Lexer null rather than throwing, so callers must
 					// check it.
 					this._lexer = null;
-					flag = true;
+					constructed = true;
 				}
 			}
 			finally
 			{
-				if(!flag)
+				if(!constructed)
 				{
-					NativeModule.delete((void*)lp);
+					NativeModule.delete((void*)lexer);
 				}
 				
 			}
