@@ -42,7 +42,7 @@ namespace LorriRia.AnubisParser
 			{
 				if(!constructed)
 				{
-					NativeModule.delete((void*)lexer);
+					NativeModule.delete(lexer);
 				}
 				
 			}
@@ -120,7 +120,7 @@ namespace LorriRia.AnubisParser
 				LoggingService.Error(string.Format("Parsing error for file {0}", this._filename));
 			if (ret == 2)
 				LoggingService.Error(string.Format("Out of memory while parsing file {0}", this._filename));
-				return this._cu;
+			return this._cu;
 		}
 		
 		public IReturnType GetReturnType(string name, YYLTYPE* loc)
@@ -133,7 +133,7 @@ namespace LorriRia.AnubisParser
 			
 			// Names are resolved lazily from the current class and source position.
 			return new SearchClassReturnType(this._cu.ProjectContent, current,
-			                                 loc->first_line,(int) loc->first_column, name, 0);
+			                                 loc->first_line, loc->first_column, name, 0);
 		}
 		
 	}
